@@ -1,4 +1,3 @@
-using Assets;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
