@@ -18,7 +18,6 @@ public class CreateFloor : MonoBehaviour
 
     void Start()
     {
-        cameraMover.EnterFloor();
         // Starts at -1 because CreateNewFloor increments before display, so the first floor shows
         // as "Floor 0".
         Depth = -1;
