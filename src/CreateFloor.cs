@@ -92,10 +92,9 @@ public class CreateFloor : MonoBehaviour
     /// walk came from is always set, and each in-bounds occupied neighbour has a 50% chance of also
     /// getting a door.
     /// </summary>
-    private int[] GenerateDoors(int directionMoved, Floor newFloor)
+    private int[] GenerateDoors(int directionMoved, Floor newFloor, IntegerPair currentPos)
     {
         int[] doors = new int[4];
-        IntegerPair currentPos = newFloor.GetCurrentPosition();
         int size = newFloor.GetSize();
         
         void AddConnectionToSpecificRoom(int doorIndex, int xdiff, int ydiff)
@@ -200,7 +199,7 @@ public class CreateFloor : MonoBehaviour
 
         void SetRoomType(int randomDirection, int roomsLeftToMake)
         {
-            int[] doors = GenerateDoors(randomDirection, newFloor);
+            int[] doors = GenerateDoors(randomDirection, newFloor, currPosition);
             if (totalEnemies > 0)
             {
                 // Forces an enemy once the remaining enemies equal the rooms left minus one, so

@@ -12,8 +12,7 @@ public class PlayerCharacterStats : Entity
     {
         this.Experience = 0;
         this.Level = 1;
-        // Experience thresholds for levels 1 to 6; indexing by Level - 1 leaves the array at level
-        // 7.
+        // Experience thresholds for levels 1 to 6; level 7 is the last.
         this.LevelUpValues = new int[] { 500, 1500, 3000, 5000, 7500, 10000 };
     }
 
@@ -36,9 +35,8 @@ public class PlayerCharacterStats : Entity
     {
         Experience += exp;
 
-        // Gains at most one level per call, and only when experience strictly exceeds the
-        // threshold.
-        if (LevelUpValues[Level - 1] < Experience)
+        // Gains a level for each threshold that experience strictly exceeds.
+        while (Level <= LevelUpValues.Length && LevelUpValues[Level - 1] < Experience)
             Level += 1;
     }
 }
