@@ -152,9 +152,9 @@ public class CameraMover : MonoBehaviour
         MapCanvas.SetActive(false);
         BattleCanvas.SetActive(true);
         BattleParent1.SetActive(true);
-        // The battle view sits at the origin; endPosition is kept so EndBattle can return the
-        // camera to the room.
-        Camera.main.transform.position = new Vector3(0f, 0f, 0f);
+        // The battle view sits at the origin, seen from BattlePosition1; endPosition is kept so
+        // EndBattle can return the camera to the room.
+        Camera.main.transform.position = BattlePosition1;
         battleRunner.StartBattle();
     }
 

@@ -31,14 +31,15 @@ public class Floor
     }
 
     /// <summary>
-    /// CurrentPosition is left unset here, so SetCurrentPosition must be called before any
-    /// position-based method.
+    /// CurrentPosition starts at the (-1,-1) placeholder, so SetCurrentPosition must be called
+    /// before any position-based method.
     /// </summary>
     public Floor(int[,] map, Dictionary<IntegerPair, Room> rooms, int[,,] doorMap)
     {
         Map = map;
         AllRooms = rooms;
         DoorMap = doorMap;
+        CurrentPosition = new IntegerPair(-1, -1);
         MapSize = Map.GetLength(0);
         PreviousRoomDirection = -1;
     }
@@ -179,7 +180,7 @@ public class Floor
 
     /// <summary>
     /// Records which side the old room lies on and marks the old cell explored (noting an enemy
-    /// there) before moving. The initial (-1,-1) position skips the marking.
+    /// there) before moving. The initial (-1,-1) position skips both.
     /// </summary>
     public void SetCurrentPosition(IntegerPair newPos)
     {
@@ -221,7 +222,8 @@ public class Floor
         }
 
         // actual code
-        DirectionOfPreviousRoom(CurrentPosition.GetFirst() - newPos.GetFirst(), CurrentPosition.GetSecond() - newPos.GetSecond());
+        if (CurrentPosition.GetFirst() >= 0 && CurrentPosition.GetSecond() >= 0)
+            DirectionOfPreviousRoom(CurrentPosition.GetFirst() - newPos.GetFirst(), CurrentPosition.GetSecond() - newPos.GetSecond());
         DoesRoomContainEnemy();
         SetPosition();
     }

@@ -191,9 +191,9 @@ public class MapDrawer : MonoBehaviour
         {
             DrawDoorOrWall(doors[index], center, explored, index, xChange, yChange);
             
-            // Clears the wall cell at the base offset even though DrawDoorOrWall may have just
-            // drawn a wall there when the neighbour was explored.
-            if (doors[index] == 1)
+            // Clears the base offset beside an unexplored neighbour; a wall drawn toward an
+            // explored one stays.
+            if (doors[index] == 1 && !explored[index])
             {
                 RemoveExploreTile(center, xChange, yChange);
             }

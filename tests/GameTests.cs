@@ -131,6 +131,8 @@ public class GameTests
         Assert.Equal(4, rooms.Count(room => room == 2));
         Assert.ThrowsAny<Exception>(() => scene.createFloor.CreateNewFloor(3, 10, 0));
         Assert.ThrowsAny<Exception>(() => scene.createFloor.CreateNewFloor(3, 9, 8));
+        CurrentFloor.SetCurrFloor(new Floor(new int[2, 2], new Dictionary<IntegerPair, Room>(), new int[2, 2, 4]), new IntegerPair(1, 0));
+        Assert.Equal(1, Floor.GetCurrentPosition().GetFirst());
     }
 
     [Fact]
@@ -180,6 +182,8 @@ public class GameTests
         Assert.Equal(new Vector3(start.x + 4 * Across[d], start.y - 4 * Down[d], start.z), path.Last());
         Vector3Int centre = scene.rooms.WorldToCell(path.Last());
         Assert.Contains(scene.rooms.GetTile(new Vector3Int(centre.x + 3, centre.y + 3, centre.z)), scene.mapDrawer.Corners);
+        // The side back to the explored start room is walled.
+        Assert.Contains(scene.rooms.GetTile(new Vector3Int(centre.x - 3 * Across[d], centre.y + 3 * Down[d], centre.z)), scene.mapDrawer.Walls);
         Assert.Equal(5, Floor.GetMap()[y + Down[d], x + Across[d]]);
     }
 
@@ -190,6 +194,7 @@ public class GameTests
         GoToBattle(scene);
         Assert.False(Shown("Map"));
         Assert.True(Shown("Battle") && Shown("Arena") && Shown("Attack"));
+        Assert.Equal(-30f, Camera.main.transform.position.z);
         Assert.Equal(30f, scene.battleRunner.EnemyHealthLeft.maxValue);
         Assert.Equal(30f, EnemyHealth(scene));
         Assert.Equal(30f, scene.battleRunner.EnemyHealthRight.value);
