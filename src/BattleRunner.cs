@@ -150,15 +150,15 @@ public class BattleRunner : MonoBehaviour
     public void ExecuteChoices()
     {
         // Initiative is finesse plus 0 to 19; ties go to the player.
-        int PlayerInx = Player.GetFinesse() + UnityEngine.Random.Range(0, 20);
-        int EnemyInx = CurrentEnemy.GetFinesse() + UnityEngine.Random.Range(0, 20);
+        int PlayerInitiative = Player.GetFinesse() + UnityEngine.Random.Range(0, 20);
+        int EnemyInitiative = CurrentEnemy.GetFinesse() + UnityEngine.Random.Range(0, 20);
 
         // Damage over time ticks before either action, so a DOT can bring health to 0 and the
         // action still runs afterwards.
         PlayerDOT();
         EnemyDOT();
 
-        if (PlayerInx >= EnemyInx)
+        if (PlayerInitiative >= EnemyInitiative)
         {
             ExecutePlayerChoice();
             ExecuteEnemyChoice();

@@ -106,11 +106,11 @@ public class CameraMover : MonoBehaviour
     {
         CurrentFloor.GetCurrFloor().SetCurrentExplored();
         DisableMovementButtons();
-        Floor meow = CurrentFloor.GetCurrFloor();
+        Floor currentFloor = CurrentFloor.GetCurrFloor();
         MoveCamera(0, 3, 0, 4);
-        IntegerPair newCurrPos = meow.GetCurrentPosition();
+        IntegerPair newCurrPos = currentFloor.GetCurrentPosition();
         newCurrPos.SetSecond(newCurrPos.GetSecond() - 1);
-        meow.SetCurrentPosition(newCurrPos);
+        currentFloor.SetCurrentPosition(newCurrPos);
     }
    
 
@@ -118,33 +118,33 @@ public class CameraMover : MonoBehaviour
     {
         CurrentFloor.GetCurrFloor().SetCurrentExplored();
         DisableMovementButtons();
-        Floor meow = CurrentFloor.GetCurrFloor();
+        Floor currentFloor = CurrentFloor.GetCurrFloor();
         MoveCamera(3, 0, 4, 0);
-        IntegerPair newCurrPos = meow.GetCurrentPosition();
+        IntegerPair newCurrPos = currentFloor.GetCurrentPosition();
         newCurrPos.SetFirst(newCurrPos.GetFirst() + 1);
-        meow.SetCurrentPosition(newCurrPos);
+        currentFloor.SetCurrentPosition(newCurrPos);
     }
 
     public void MoveSouth()
     {
         CurrentFloor.GetCurrFloor().SetCurrentExplored();
         DisableMovementButtons();
-        Floor meow = CurrentFloor.GetCurrFloor();
+        Floor currentFloor = CurrentFloor.GetCurrFloor();
         MoveCamera(0, -3, 0, -4);
-        IntegerPair newCurrPos = meow.GetCurrentPosition();
+        IntegerPair newCurrPos = currentFloor.GetCurrentPosition();
         newCurrPos.SetSecond(newCurrPos.GetSecond() + 1);
-        meow.SetCurrentPosition(newCurrPos);
+        currentFloor.SetCurrentPosition(newCurrPos);
     }
 
     public void MoveWest()
     {
         CurrentFloor.GetCurrFloor().SetCurrentExplored();
         DisableMovementButtons();
-        Floor meow = CurrentFloor.GetCurrFloor();
+        Floor currentFloor = CurrentFloor.GetCurrFloor();
         MoveCamera(-3, 0, -4, 0);
-        IntegerPair newCurrPos = meow.GetCurrentPosition();
+        IntegerPair newCurrPos = currentFloor.GetCurrentPosition();
         newCurrPos.SetFirst(newCurrPos.GetFirst() - 1);
-        meow.SetCurrentPosition(newCurrPos);
+        currentFloor.SetCurrentPosition(newCurrPos);
     }
 
     void StartBattle()

@@ -252,15 +252,15 @@ public class Floor
     }
 
     /// <summary>
-    /// Despite the names, an entry is true only when that neighbour is explored (value 1 or 5).
+    /// An entry is true only when that neighbour is explored (value 1 or 5).
     /// Out-of-bounds sides stay false.
     /// </summary>
-    public bool[] GetListOfOccupiedAdjacentRooms()
+    public bool[] GetListOfExploredAdjacentRooms()
     {
 
         bool[] rooms = new bool[] { false, false, false, false };
 
-       bool SetTrueIfRoomIsUnoccupied(int xChange, int yChange)
+       bool IsRoomExplored(int xChange, int yChange)
         {
 
             int maybeRoomStatus = Map[CurrentPosition.GetSecond() + yChange, CurrentPosition.GetFirst() + xChange];
@@ -279,24 +279,24 @@ public class Floor
         {
             if (CurrentPosition.GetSecond() > 0)
             {
-                rooms[0] = SetTrueIfRoomIsUnoccupied(0, -1);
+                rooms[0] = IsRoomExplored(0, -1);
             }
             if (CurrentPosition.GetFirst() < MapSize - 1)
             {
                 {
-                    rooms[1] = SetTrueIfRoomIsUnoccupied(1, 0);
+                    rooms[1] = IsRoomExplored(1, 0);
                 }
             }
             if (CurrentPosition.GetSecond() < MapSize - 1)
             {
                 {
-                    rooms[2] = SetTrueIfRoomIsUnoccupied(0, 1);
+                    rooms[2] = IsRoomExplored(0, 1);
                 }
             }
             if (CurrentPosition.GetFirst() > 0)
             {
                 {
-                    rooms[3] = SetTrueIfRoomIsUnoccupied(-1, 0);
+                    rooms[3] = IsRoomExplored(-1, 0);
                 }
             }
         }

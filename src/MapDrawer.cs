@@ -202,7 +202,7 @@ public class MapDrawer : MonoBehaviour
         void DrawWallsAndDoors(IntegerPair loc, Vector3Int center)
         {
             int[] doors = currFloor.GetDoorsOfRoom(loc);
-            bool[] explored = currFloor.GetListOfOccupiedAdjacentRooms();
+            bool[] explored = currFloor.GetListOfExploredAdjacentRooms();
             // Screen y rises upward, so north (index 0) uses +3 y while grid north lowers the row
             // index.
             DetermineDrawNeed(center, doors, explored, 0, 0, 3);
