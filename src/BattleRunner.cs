@@ -299,7 +299,7 @@ public class BattleRunner : MonoBehaviour
         // A defensive enemy choice scales the hit by EffectPower percent; for example Kobold Dodge
         // with finesse 3 gives 15, so a 10-power slash deals (int)(10 * 0.15) = 1.
         if (EnemyChoice.GetEffectType() == 1)
-            CurrentEnemy.DealtDamage((int)((float)(PlayerChoice.GetPower()) * ((float)(EnemyChoice.GetEffectPower()) / 100.0)));
+            CurrentEnemy.DealtDamage((int)(PlayerChoice.GetPower() * (EnemyChoice.GetEffectPower() / 100.0)));
         else
             CurrentEnemy.DealtDamage(PlayerChoice.GetPower());
     }
@@ -368,7 +368,7 @@ public class BattleRunner : MonoBehaviour
         // Player blocking lets through 60 + EffectPower percent; for example Shield with finesse 1
         // gives 5, so a 4-power Kobold bolt deals (int)(4 * 0.65) = 2.
         if (PlayerChoice.GetEffectType() == 1)
-            Player.DealtDamage((int)((float)(EnemyChoice.GetPower()) * ((float)(60 + PlayerChoice.GetEffectPower()) / 100.0)));
+            Player.DealtDamage((int)(EnemyChoice.GetPower() * ((60 + PlayerChoice.GetEffectPower()) / 100.0)));
         else
             Player.DealtDamage(EnemyChoice.GetPower());
     }

@@ -149,7 +149,6 @@ public class MapDrawer : MonoBehaviour
 
         void DrawUnexplored(Vector3Int center, int xChange, int yChange)
         {
-            Vector3Int doorLoc = new Vector3Int(center.x + xChange, center.y + yChange, center.z);
             RoomMap.SetTile(new Vector3Int(center.x + xChange, center.y + yChange, center.z), Unexplored[UnityEngine.Random.Range(0, 4)]);
         }
 
